@@ -148,13 +148,12 @@ public class CameraPointColorRecognize : MonoBehaviour
         for (int i = 0; i < areaEdge; i++)
         {
             m = x - a;
-            // Clamping up to width rather than width-1 lets one column past the edge be used.
-            m = Mathf.Clamp(m, 0, width);
+            m = Mathf.Clamp(m, 0, width - 1);
 
             for (int j = 0; j < areaEdge; j++)
             {
                 n = y - b;
-                n = Mathf.Clamp(n, 0, height);
+                n = Mathf.Clamp(n, 0, height - 1);
 
                 tt = (Color32)camTexture.GetPixel(m, n);
 

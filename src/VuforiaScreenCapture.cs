@@ -65,7 +65,7 @@ public class VuforiaScreenCapture : MonoBehaviour
 		string saveNamepng = Global.CurrentTime;
 		string imageName = saveNamepng + ".jpg";
 		string Watermarkname = saveNamepng + "W.jpg";
-		ArchiveInIt.WriteArchiveInfo(saveNamepng, imageName);
+		ArchiveManager.Instance.WriteArchiveInfo(saveNamepng, imageName);
 
 		string path = ShareUtil.GetSaveImgPath() + "/" + imageName;
 		string dir = System.IO.Path.GetDirectoryName(path);

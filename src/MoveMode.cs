@@ -1,0 +1,5 @@
+public enum MoveMode
+{
+    CLICKMODE,
+    DRAWMODE
+}

@@ -1,0 +1,6 @@
+public class Question
+{
+    public int sn;
+    public string title;
+    public string answer;
+}

@@ -1,0 +1,9 @@
+public enum TouchCondition
+{
+    CLICK,
+    MOVE,
+    ROTATE,
+    SIZE,
+    DRAW,
+    DEFAULT
+}
