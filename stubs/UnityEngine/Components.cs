@@ -149,13 +149,15 @@ namespace UnityEngine
         public float startSize = 1;
         public float startSpeed = 5;
         public bool isPlaying { get; private set; }
+        private float playedAt;
+        public float time { get { return isPlaying ? Time.time - playedAt : 0; } }
 
         public ShapeModule shape { get { return new ShapeModule { v = values }; } }
         public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule { v = values }; } }
         public LimitVelocityOverLifetimeModule limitVelocityOverLifetime { get { return new LimitVelocityOverLifetimeModule { v = values }; } }
         public ForceOverLifetimeModule forceOverLifetime { get { return new ForceOverLifetimeModule { v = values }; } }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { if (!isPlaying) { playedAt = Time.time; } isPlaying = true; }
         public void Stop() { isPlaying = false; }
 
         internal override Component Copy()
