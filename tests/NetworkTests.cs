@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class NetworkTests : IDisposable
+{
+	private static NetWorkMananger Net
+	{
+		get { return NetWorkMananger.Instance; }
+	}
+
+	private static string Serve(bool lua)
+	{
+		string folder = Scene.LoadMain(lua);
+		StandInServer.Start(folder, 8765);
+		return folder;
+	}
+
+	public void Dispose()
+	{
+		StandInServer.Stop();
+	}
+
+	private static string Logged(string start)
+	{
+		return Scene.Log.Find(line => line.StartsWith(start));
+	}
+
+	private static byte[] Png(int width)
+	{
+		return new Texture2D(width, 2).EncodeToPNG();
+	}
+
+	private static RemoteImage Image(string name)
+	{
+		RemoteImage img = new GameObject("Remote").AddComponent<RemoteImage>();
+		img.SetImgName(name);
+		return img;
+	}
+
+	[Fact]
+	public void RequestsAnswerInLuaUnderTheirKeys()
+	{
+		string folder = Serve(true);
+		Directory.CreateDirectory(folder + "/course");
+		File.WriteAllText(folder + "/course/42", "one");
+		File.WriteAllText(folder + "/course/list", "all");
+		Net.SendHttpRequest("course", "GET", "{\"id\":\"42\"}");
+		Net.SendHttpRequest("course/list", "GET", "[\"not an object\"]");
+		Net.SendHttpRequest("course", "DELETE", "{\"a\":\"1\",\"n\":2,\"b\":\"x\"}");
+		Net.SendHttpRequest("user", "POST", "{\"id\":1}");
+		Net.SendHttpRequest("user", "PUT", "{\"id\":2}");
+		Net.SendHttpRequest("user", "PATCH", "{}");
+		Host.Frames(2);
+		Assert.Contains("NetWork.OnHttpSuccees\tcourse\tone", Scene.Log);
+		Assert.Contains("NetWork.OnHttpSuccees\tcourse/list\tall", Scene.Log);
+		Assert.Contains("url:http://127.0.0.1:8765/course/?a=1&b=x&", Scene.Log);
+		Assert.Contains("NetWork.OnHttpFail\tcourse\t404", Scene.Log);
+		Assert.Contains("\"method\":\"POST\",\"path\":\"/user\",\"body\":\"{\\\"id\\\":1}\"", Logged("NetWork.OnHttpSuccees\tuser\t{\"method\":\"POST\""));
+		Assert.Contains("\"body\":\"{\\\"id\\\":2}\"", Logged("NetWork.OnHttpSuccees\tuser\t{\"method\":\"PUT\""));
+		Assert.Contains("can not find request method:PATCH", Scene.Log);
+	}
+
+	[Fact]
+	public void CallbacksInCSharpCarryTheHeaders()
+	{
+		Serve(false);
+		Net.SetToken("t1");
+		Net.SetUID("u1");
+		Net.SetCID("c1");
+		string text = null;
+		bool failed = false;
+		Net.SendHttpRequest("login", "{}", s => text = s, () => failed = true);
+		Host.Frames(2);
+		Dictionary<string, object> echo = (Dictionary<string, object>)MiniJSONS.Deserialize(text);
+		Assert.Equal("/login", echo["path"]);
+		Assert.Equal("t1", echo["X-AUTH-TOKEN"]);
+		Assert.Equal("u1", echo["X-UID"]);
+		Assert.Equal("c1", echo["X-CID"]);
+		StandInServer.Stop();
+		Net.SendHttpRequest("login", "{}", s => text = null, () => failed = true);
+		Host.Frames(2);
+		Assert.True(failed);
+		Assert.NotNull(text);
+	}
+
+	[Fact]
+	public void SettingsKeptAcrossRestart()
+	{
+		string folder = Scene.LoadMain();
+		Assert.False(Net.HasToken());
+		Net.SetToken("t");
+		Net.SetGender(2);
+		Net.SetMobile("123");
+		Net.SetBirth("2015-1-2");
+		Net.SetSelectCourse("BookCourse", "c1");
+		Net.SetLastSelectCourse("lastCourse", "c0");
+		Net.SetNickName("Kid");
+		Net.SetBreakTime(5);
+		Net.SetRestIntervals(20);
+		Host.Reset();
+		Host.SetDataFolder(folder);
+		Assert.True(Net.HasToken());
+		Assert.Equal(2, Net.GetGender());
+		Assert.Equal("123", Net.GetMobile());
+		Assert.Equal("2015-1-2", Net.GetBirth());
+		Assert.Equal("c1", Net.GetSelectCourse());
+		Assert.Equal("c0", Net.GetLastSelectCourse());
+		Assert.Equal("Kid", Net.GetNickName());
+		Assert.Equal(5, Net.GetBreakTime());
+		Assert.Equal(20, Net.GetRestIntervals());
+	}
+
+	[Fact]
+	public void DeviceInfoFromThisMachine()
+	{
+		Scene.LoadMain();
+		Assert.Equal(Net.GetMachineID(), NetWorkMananger.GetIdentifierNum());
+		Assert.Equal("local", Net.GetChannelID());
+		Assert.Equal("LinuxPlayer", Net.GetPlatform());
+		Assert.Equal("1280*720", Net.GetResolution());
+		Assert.Equal("pad", Net.GetModelsType());
+		Assert.Equal(Net.NetWorkAvailable() ? "WIFI" : "NOT NETWORKS", Net.GetInternet());
+	}
+
+	[Fact]
+	public void RemoteImagesDownloadShareAndCache()
+	{
+		string folder = Serve(false);
+		Directory.CreateDirectory(folder + "/res");
+		File.WriteAllBytes(folder + "/res/a.png", Png(3));
+		File.WriteAllBytes(folder + "/res/b.png", Png(4));
+		RemoteImage a = Image("a.png");
+		RemoteImage b = Image("a.png");
+		Host.Frames(2);
+		Texture t = a.Image.texture;
+		Assert.Equal(3, t.width);
+		Assert.Same(t, b.Image.texture);
+		Assert.Same(t, Image("a.png").Image.texture);
+		Assert.Equal(Png(3), File.ReadAllBytes(AppPlatform.GetRuntimePackagePath() + "/img/a.png"));
+
+		a.SetImgName("gone.png");
+		Host.Frames(2);
+		Assert.Same(t, a.Image.texture);
+		Assert.NotNull(Logged("[Remote Image]:http://127.0.0.1:8765/res/gone.png,error:"));
+		b.Image.texture = null;
+		b.Refresh();
+		Assert.Same(t, b.Image.texture);
+
+		File.WriteAllBytes(AppPlatform.GetRuntimePackagePath() + "/img/disk.png", Png(5));
+		Assert.Equal(5, Image("disk.png").Image.texture.width);
+
+		RemoteImage d = Image("b.png");
+		SceneManager.LoadSceneAsync("main", LoadSceneMode.Single);
+		Host.Frames(2);
+		Assert.Null(d.Image.texture);
+		Assert.Equal(4, Image("b.png").Image.texture.width);
+	}
+
+	[Fact]
+	public void CookiesParseOverwriteAndMergePerHost()
+	{
+		Cookie c = new Cookie("a=1;b=2");
+		c.Set("a=3;c=x=y");
+		Assert.Equal("a=3;b=2;c=x=y;", c.ToString());
+		Assert.Equal(c, new Cookie(c.ToString()));
+		CookieContainer jar = new CookieContainer();
+		jar.Set("http://127.0.0.1:8765/a", "s=1");
+		jar["https://127.0.0.1/b"] = new Cookie("s=2;t=3");
+		Assert.Equal("s=2;t=3;", jar.Get("http://127.0.0.1/").ToString());
+		Assert.False(jar.Contains("http://localhost/"));
+		Assert.Throws<KeyNotFoundException>(() => jar.Get("http://localhost/"));
+	}
+}
