@@ -65,6 +65,7 @@ public static class Program
             case "found":
             case "lost":
                 Host.SetTargetStatus(arg, a[0] == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NO_POSE);
+                Console.WriteLine(arg + " renderers " + (GameObject.Find(arg).GetComponentsInChildren<Renderer>(true)[0].enabled ? "on" : "off"));
                 break;
             case "click":
                 GameObject.Find(arg).GetComponent<Button>().onClick.Invoke();
