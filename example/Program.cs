@@ -144,7 +144,7 @@ public static class Program
 
         GameObject photo = Make("PhotoPanel", canvas.transform);
         Make("Preview", photo.transform, typeof(RawImage));
-        photo.AddComponent<VuforiaScreenCapture>();
+        Make("Capture", photo.transform, typeof(Button)).GetComponent<Button>().onClick.AddListener(photo.AddComponent<VuforiaScreenCapture>().CaptureMain);
         GameObject archive = Make("ArchivePanel", canvas.transform);
         archive.AddComponent<ArchiveManager>().showPanel = Make("Grid", archive.transform);
 
