@@ -72,10 +72,25 @@ public static class Program
             case "lua":
                 LuaClient.GetMainState().DoString(arg);
                 break;
+            case "bubbles":
+                BubbleEmitter emitter = GameObject.Find("BubbleEmitter").GetComponent<BubbleEmitter>();
+                emitter.RemoveClickEvnt(BubbleTapped);
+                emitter.AddClickEvent(BubbleTapped);
+                emitter.StartEmit();
+                foreach (Bubble b in emitter.GetComponentsInChildren<Bubble>())
+                {
+                    Console.WriteLine(b.name + " " + b.state + " at " + Camera.main.WorldToScreenPoint(b.transform.position));
+                }
+                break;
             default:
                 Console.WriteLine("commands: frames N | touch X Y [X2 Y2] | release | found NAME | lost NAME | click PATH | lua CODE | quit");
                 break;
         }
+    }
+
+    private static void BubbleTapped(int type)
+    {
+        Debug.Log("bubble tapped: " + type);
     }
 
     private static GameObject Make(string name, Transform parent, params Type[] components)
