@@ -84,7 +84,7 @@ public static class Program
                 }
                 break;
             default:
-                Console.WriteLine("commands: frames N | touch X Y [X2 Y2] | release | found NAME | lost NAME | click PATH | lua CODE | quit");
+                Console.WriteLine("commands: frames N | touch X Y [X2 Y2] | release | found NAME | lost NAME | click PATH | lua CODE | bubbles | quit");
                 break;
         }
     }

@@ -48,7 +48,6 @@ namespace UnityEngine.Networking
     public class UploadHandler
     {
         internal byte[] data;
-        public string contentType;
     }
 
     public class UploadHandlerRaw : UploadHandler
@@ -68,7 +67,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -83,8 +81,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError { get { return isDone && responseCode == 0; } }
-        public bool isHttpError { get { return responseCode >= 400; } }
 
         public UnityWebRequest(string url, string method)
         {
@@ -92,25 +88,9 @@ namespace UnityEngine.Networking
             this.method = method;
         }
 
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
+        public static UnityWebRequest Get(string uri)
         {
-            this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
-        }
-
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, "DELETE", new DownloadHandlerBuffer(), null); }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            UnityWebRequest req = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData)));
-            req.uploadHandler.contentType = "application/x-www-form-urlencoded";
-            return req;
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(bodyData)));
+            return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
         }
 
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
@@ -127,7 +107,7 @@ namespace UnityEngine.Networking
                 downloadHandler.data = body;
             }
             isDone = true;
-            return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true };
+            return new UnityWebRequestAsyncOperation { isDone = true };
         }
 
         internal static byte[] Fetch(string url, string method, UploadHandler upload, System.Collections.Generic.Dictionary<string, string> headers, out long code, out string error)
@@ -151,10 +131,6 @@ namespace UnityEngine.Networking
                 if (upload != null)
                 {
                     msg.Content = new ByteArrayContent(upload.data);
-                    if (upload.contentType != null)
-                    {
-                        msg.Content.Headers.TryAddWithoutValidation("Content-Type", upload.contentType);
-                    }
                 }
                 if (headers != null)
                 {

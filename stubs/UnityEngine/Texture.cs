@@ -63,16 +63,6 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) { return Pixel(x, y); }
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 
-        public Color[] GetPixels()
-        {
-            Color[] colors = new Color[pixels.Length];
-            for (int i = 0; i < colors.Length; i++)
-            {
-                colors[i] = pixels[i];
-            }
-            return colors;
-        }
-
         public void SetPixels(Color[] colors)
         {
             for (int i = 0; i < colors.Length; i++)
@@ -80,9 +70,6 @@ namespace UnityEngine
                 pixels[i] = colors[i];
             }
         }
-
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels32(Color32[] colors) { colors.CopyTo(pixels, 0); }
 
         public void Apply()
         {

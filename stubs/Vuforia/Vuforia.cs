@@ -50,11 +50,6 @@ namespace Vuforia
             handlers.Add(handler);
         }
 
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler)
-        {
-            return handlers.Remove(handler);
-        }
-
         internal static void Report(string targetName, Status status)
         {
             bool found = status == Status.DETECTED || status == Status.TRACKED || status == Status.EXTENDED_TRACKED;
