@@ -21,6 +21,11 @@ public static class Scene
     public static string Start()
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        // The game's static state as a new process starts with it.
+        TouchAction.touchCondition = TouchCondition.DEFAULT;
+        TouchAction.targetObj = null;
+        TouchAction.tarVect = 1;
+        Global.PackageType = "zhiwuwangguo";
         Program.Start(folder);
         Log.Clear();
         return folder;
