@@ -10,29 +10,8 @@ public class MSingleton_ArchiveManagerWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(MSingleton<ArchiveManager>), typeof(UnityEngine.MonoBehaviour), "MSingleton_ArchiveManager");
-		L.RegFunction("__eq", op_Equality);
-		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.RegVar("Instance", get_Instance, null);
 		L.EndClass();
-	}
-
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	private static int op_Equality(IntPtr L)
-	{
-		try
-		{
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object obj2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			// Unity's overloaded == is used, so a destroyed object compares equal to nil.
-			bool b = obj == obj2;
-			LuaDLL.lua_pushboolean(L, b);
-			return 1;
-		}
-		catch (Exception e)
-		{
-			return LuaDLL.toluaL_exception(L, e);
-		}
 	}
 
 	/// <summary>

@@ -8,26 +8,12 @@ using UnityEngine.Networking;
 /// Sends the game's HTTP requests as coroutines on Global.TaskManager, with JSON bodies and the
 /// headers set so far.
 /// </summary>
-public class UnityWebClientSingleton
+public class UnityWebClientSingleton : TSingleton<UnityWebClientSingleton>
 {
-    private static UnityWebClientSingleton instance;
-
     private Dictionary<string, string> headers = new Dictionary<string, string>();
 
     private UnityWebClientSingleton()
     {
-    }
-
-    public static UnityWebClientSingleton Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new UnityWebClientSingleton();
-            }
-            return instance;
-        }
     }
 
     /// <summary>
