@@ -18,7 +18,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Start(args.Length > 0 ? args[0] : "PersistentData");
-        StandInServer.Start(Application.persistentDataPath, 8765);
+        StandInServer.Start(Application.persistentDataPath, new Uri(Global.ServerConfig.GetString("Server", "host", string.Empty)).Port);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -31,6 +31,7 @@ public static class Program
                 Console.WriteLine("error: " + e.Message);
             }
         }
+        Host.Quit();
         StandInServer.Stop();
     }
 

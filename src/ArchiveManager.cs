@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The kept photos. Each record is a line "name,file" in archive.txt in ShareUtil's photo folder,
-/// where name is the time the photo was taken ("yyyyMMddHHmmss") and file is the picture's file
-/// name in that folder. Pages count from 0.
+/// where name is the time the photo was taken, to the millisecond ("yyyyMMddHHmmssfff"), and file
+/// is the picture's file name in that folder. Pages count from 0.
 /// </summary>
 public class ArchiveManager : MSingleton<ArchiveManager>
 {

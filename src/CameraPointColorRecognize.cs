@@ -88,9 +88,6 @@ public class CameraPointColorRecognize : MonoBehaviour
     RenderTexture rt = null;
     IEnumerator WaitGetScreenColor(float x, float y, System.Action<Color, bool> callback)
     {
-        // Input is in the range 0 to 1; y is flipped because the read rectangle counts from the
-        // opposite edge.
-        y = 1 - y;
         yield return new WaitForEndOfFrame();
         int w = (int)(Screen.width * 0.5f);
         int h = (int)(Screen.height * 0.5f);

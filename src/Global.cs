@@ -54,10 +54,10 @@ public static class Global
     }
 
     /// <summary>
-    /// Now as a sortable name, e.g. "20240131235959".
+    /// Now as a sortable name, e.g. "20240131235959123".
     /// </summary>
     public static string CurrentTime
     {
-        get { return System.DateTime.Now.ToString("yyyyMMddHHmmss"); }
+        get { return System.DateTime.Now.ToString("yyyyMMddHHmmssfff"); }
     }
 }

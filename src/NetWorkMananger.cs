@@ -41,6 +41,15 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
 
     private void InitHeaders()
     {
+        string[,] saved = { { "Token", "X-AUTH-TOKEN" }, { "UID", "X-UID" }, { "CID", "X-CID" } };
+        for (int i = 0; i < saved.GetLength(0); i++)
+        {
+            string value = PlayerPrefs.GetString(saved[i, 0]);
+            if (!string.IsNullOrEmpty(value))
+            {
+                UnityWebClientSingleton.Instance.SetHeader(saved[i, 1], value);
+            }
+        }
     }
 
     public bool NetWorkAvailable()
@@ -222,9 +231,13 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
         string url = JointHttpUrl(api, method, bodyDict);
 
         Debug.Log(string.Format("url:{0}", url));
-        if (method == "GET" || method == "DELETE")
+        if (method == "GET")
         {
             UnityWebClientSingleton.Instance.Get(url, OnHttpReponse);
+        }
+        else if (method == "DELETE")
+        {
+            UnityWebClientSingleton.Instance.Delete(url, OnHttpReponse);
         }
         else if (method == "POST")
         {

@@ -29,6 +29,13 @@ public class UnityWebClientSingleton : TSingleton<UnityWebClientSingleton>
         Send(UnityWebRequest.Get(url), cb);
     }
 
+    public void Delete(string url, Action<UnityWebRequest> cb)
+    {
+        UnityWebRequest req = UnityWebRequest.Delete(url);
+        req.downloadHandler = new DownloadHandlerBuffer();
+        Send(req, cb);
+    }
+
     public void Post(string url, string body, Action<UnityWebRequest> cb)
     {
         Send(JsonRequest(url, "POST", body), cb);

@@ -13,6 +13,7 @@ public class CardTests
         GameObject lion = GameObject.Find("Lion");
         Renderer body = Scene.Find<Renderer>("Lion/Lion_Parent/Lion/Body");
         Collider collider = Scene.Find<Collider>("Lion/Lion_Parent");
+        Assert.False(body.enabled || collider.enabled);
         lion.AddComponent<AudioSource>();
         // Neither found nor lost counts as lost.
         Host.SetTargetStatus("Lion", TrackableBehaviour.Status.LIMITED);
@@ -70,14 +71,14 @@ public class CardTests
         Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO, CameraDevice.Instance.focusMode);
     }
 
-    /// <summary>The main scene with a camera picture red on the left half, blue on the right.</summary>
+    /// <summary>The main scene with a camera picture red at the bottom left, green at the top left, blue on the right.</summary>
     private static CameraPointColorRecognize Recognizer()
     {
         Scene.LoadMain();
         Texture2D picture = new Texture2D(100, 100);
         for (int i = 0; i < 10000; i++)
         {
-            picture.SetPixel(i % 100, i / 100, i % 100 < 50 ? Color.red : Color.blue);
+            picture.SetPixel(i % 100, i / 100, i % 100 >= 50 ? Color.blue : i / 100 < 50 ? Color.red : new Color(0, 1, 0));
         }
         Host.SetScreen(picture);
         return CameraPointColorRecognize.Instance;
@@ -89,7 +90,7 @@ public class CardTests
         Scene.Start();
         Assert.False(CameraPointColorRecognize.Instance.enabled);
         CameraPointColorRecognize c = Recognizer();
-        Vector2 left = new Vector2(0.2f, 0.5f), middle = new Vector2(0.495f, 0.5f);
+        Vector2 left = new Vector2(0.2f, 0.25f), middle = new Vector2(0.495f, 0.25f);
         Color dark = new Color(0.5f, 0, 0);
         Host.Frames(4);
         Assert.False(c.RecognizePosColor(left, Color.red, 0));
@@ -114,7 +115,7 @@ public class CardTests
     public void ScreenColourComesBackAHundredTimesTheLastMarked()
     {
         string got = string.Empty;
-        Recognizer().GetScreenColor(new Vector2(0.25f, 0.5f), (colour, last) => got += (colour.Equals(Color.red) ? "r" : "?") + (last ? "!" : ""));
+        Recognizer().GetScreenColor(new Vector2(0.25f, 0.25f), (colour, last) => got += (colour.Equals(Color.red) ? "r" : "?") + (last ? "!" : ""));
         Host.Frame();
         Assert.Equal(new string('r', 100) + "!", got);
     }

@@ -51,7 +51,8 @@ public class NetworkTests : IDisposable
 		File.WriteAllText(folder + "/course/list", "all");
 		Net.SendHttpRequest("course", "GET", "{\"id\":\"42\"}");
 		Net.SendHttpRequest("course/list", "GET", "[\"not an object\"]");
-		Net.SendHttpRequest("course", "DELETE", "{\"a\":\"1\",\"n\":2,\"b\":\"x\"}");
+		Net.SendHttpRequest("course", "GET", "{\"a\":\"1\",\"n\":2,\"b\":\"x\"}");
+		Net.SendHttpRequest("course", "DELETE", "{\"id\":\"9\"}");
 		Net.SendHttpRequest("user", "POST", "{\"id\":1}");
 		Net.SendHttpRequest("user", "PUT", "{\"id\":2}");
 		Net.SendHttpRequest("user", "PATCH", "{}");
@@ -60,32 +61,42 @@ public class NetworkTests : IDisposable
 		Assert.Contains("NetWork.OnHttpSuccees\tcourse/list\tall", Scene.Log);
 		Assert.Contains("url:http://127.0.0.1:8765/course/?a=1&b=x&", Scene.Log);
 		Assert.Contains("NetWork.OnHttpFail\tcourse\t404", Scene.Log);
+		Assert.NotNull(Logged("NetWork.OnHttpSuccees\tcourse\t{\"method\":\"DELETE\",\"path\":\"/course/9\""));
 		Assert.Contains("\"method\":\"POST\",\"path\":\"/user\",\"body\":\"{\\\"id\\\":1}\"", Logged("NetWork.OnHttpSuccees\tuser\t{\"method\":\"POST\""));
 		Assert.Contains("\"body\":\"{\\\"id\\\":2}\"", Logged("NetWork.OnHttpSuccees\tuser\t{\"method\":\"PUT\""));
 		Assert.Contains("can not find request method:PATCH", Scene.Log);
 	}
 
-	[Fact]
-	public void CallbacksInCSharpCarryTheHeaders()
+	private static Dictionary<string, object> Login(Action failed)
 	{
-		Serve(false);
+		string text = null;
+		Net.SendHttpRequest("login", "{}", s => text = s, failed);
+		Host.Frames(2);
+		return (Dictionary<string, object>)MiniJSONS.Deserialize(text);
+	}
+
+	[Fact]
+	public void SavedHeadersSentAfterRestartUntilDeleted()
+	{
+		string folder = Serve(false);
+		bool failed = false;
 		Net.SetToken("t1");
 		Net.SetUID("u1");
 		Net.SetCID("c1");
-		string text = null;
-		bool failed = false;
-		Net.SendHttpRequest("login", "{}", s => text = s, () => failed = true);
-		Host.Frames(2);
-		Dictionary<string, object> echo = (Dictionary<string, object>)MiniJSONS.Deserialize(text);
+		Scene.Start(folder);
+		Dictionary<string, object> echo = Login(() => failed = true);
 		Assert.Equal("/login", echo["path"]);
 		Assert.Equal("t1", echo["X-AUTH-TOKEN"]);
 		Assert.Equal("u1", echo["X-UID"]);
 		Assert.Equal("c1", echo["X-CID"]);
+		Net.DeletePlayerPrefs("Token");
+		Host.Quit();
+		Scene.Start(folder);
+		Assert.False(Net.HasToken());
+		Assert.False(Login(() => failed = true).ContainsKey("X-AUTH-TOKEN"));
 		StandInServer.Stop();
-		Net.SendHttpRequest("login", "{}", s => text = null, () => failed = true);
-		Host.Frames(2);
+		Assert.Null(Login(() => failed = true));
 		Assert.True(failed);
-		Assert.NotNull(text);
 	}
 
 	[Fact]

@@ -68,6 +68,7 @@ public class PhotoTests
         Assert.Equal(1, calls);
         Host.Frame();
         Assert.Equal(2, calls);
+        Assert.Equal(3, File.ReadAllLines(ShareUtil.GetSaveImgPath() + "/archive.txt").Length);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -17,11 +18,15 @@ public static class Scene
         Application.logMessageReceived += (text, stack, type) => Log.Add(text);
     }
 
-    /// <summary>Starts the game as the player does (Startup scene first) in a new data folder.</summary>
-    public static string Start()
+    /// <summary>Starts the game as the player does (Startup scene first), in a new data folder unless one is given.</summary>
+    public static string Start(string folder = null)
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         // The game's static state as a new process starts with it.
+        foreach (Type singleton in new[] { typeof(TSingleton<NetWorkMananger>), typeof(TSingleton<UnityWebClientSingleton>) })
+        {
+            singleton.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
         TouchAction.touchCondition = TouchCondition.DEFAULT;
         TouchAction.targetObj = null;
         TouchAction.tarVect = 1;

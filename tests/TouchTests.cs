@@ -37,6 +37,10 @@ public class TouchTests
     public void TapOnModelTargetsItAndCallsLuaOrPlaysEffect()
     {
         Begin(true, "zhiwuwangguo", null);
+        foreach (string card in Program.Cards)
+        {
+            Host.SetTargetStatus(card, Vuforia.TrackableBehaviour.Status.TRACKED);
+        }
         Touch(At("Lion_Parent"));
         Touch();
         Assert.Equal("Lion_Parent", TouchAction.targetObj.name);

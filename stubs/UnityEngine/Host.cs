@@ -1,5 +1,5 @@
 // Host-only members: the part of the Unity player that the host (example/ and tests/ alone) drives:
-// frames, touches, the screen picture, scenes, resources, Vuforia targets and the data folder.
+// frames, touches, the screen picture, scenes, resources, Vuforia targets, the data folder and quitting.
 using System;
 using System.IO;
 
@@ -29,6 +29,9 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Vuforia.TrackerManager.Instance.GetTracker<Vuforia.ObjectTracker>().Start();
         }
+
+        /// <summary>Host-only: what the player does when the application quits: saves PlayerPrefs.</summary>
+        public static void Quit() { PlayerPrefs.Save(); }
 
         /// <summary>Host-only: runs one frame.</summary>
         public static void Frame() { Engine.Frame(); }

@@ -93,6 +93,11 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
         }
 
+        public static UnityWebRequest Delete(string uri)
+        {
+            return new UnityWebRequest(uri, "DELETE");
+        }
+
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()

@@ -48,6 +48,7 @@ namespace Vuforia
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
             handlers.Add(handler);
+            handler.OnTrackableStateChanged(CurrentStatus, CurrentStatus);
         }
 
         internal static void Report(string targetName, Status status)
