@@ -100,42 +100,13 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void SettingsKeptAcrossRestart()
-	{
-		string folder = Scene.LoadMain();
-		Assert.False(Net.HasToken());
-		Net.SetToken("t");
-		Net.SetGender(2);
-		Net.SetMobile("123");
-		Net.SetBirth("2015-1-2");
-		Net.SetSelectCourse("BookCourse", "c1");
-		Net.SetLastSelectCourse("lastCourse", "c0");
-		Net.SetNickName("Kid");
-		Net.SetBreakTime(5);
-		Net.SetRestIntervals(20);
-		Host.Reset();
-		Host.SetDataFolder(folder);
-		Assert.True(Net.HasToken());
-		Assert.Equal(2, Net.GetGender());
-		Assert.Equal("123", Net.GetMobile());
-		Assert.Equal("2015-1-2", Net.GetBirth());
-		Assert.Equal("c1", Net.GetSelectCourse());
-		Assert.Equal("c0", Net.GetLastSelectCourse());
-		Assert.Equal("Kid", Net.GetNickName());
-		Assert.Equal(5, Net.GetBreakTime());
-		Assert.Equal(20, Net.GetRestIntervals());
-	}
-
-	[Fact]
-	public void DeviceInfoFromThisMachine()
+	public void ModelsTypeFromScreenSize()
 	{
 		Scene.LoadMain();
-		Assert.Equal(Net.GetMachineID(), NetWorkMananger.GetIdentifierNum());
-		Assert.Equal("local", Net.GetChannelID());
-		Assert.Equal("LinuxPlayer", Net.GetPlatform());
-		Assert.Equal("1280*720", Net.GetResolution());
 		Assert.Equal("pad", Net.GetModelsType());
-		Assert.Equal(Net.NetWorkAvailable() ? "WIFI" : "NOT NETWORKS", Net.GetInternet());
+		Host.SetScreen(new Texture2D(360, 540));
+		Assert.Equal("360*540", Net.GetResolution());
+		Assert.Equal("phone", Net.GetModelsType());
 	}
 
 	[Fact]

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
@@ -216,7 +215,6 @@ namespace UnityEngine
         private static string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "Bubble" };
         private int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
@@ -235,7 +233,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public Vector3 center;
 
         /// <summary>The ray's parameter where it enters this collider, in the collider's local space, or -1.</summary>
         internal virtual float Hit(Vector3 origin, Vector3 dir) { return -1; }
@@ -247,10 +244,9 @@ namespace UnityEngine
 
         internal override float Hit(Vector3 o, Vector3 d)
         {
-            Vector3 m = o - center;
             float a = Vector3.Dot(d, d);
-            float b = Vector3.Dot(m, d);
-            float c = Vector3.Dot(m, m) - radius * radius;
+            float b = Vector3.Dot(o, d);
+            float c = Vector3.Dot(o, o) - radius * radius;
             float disc = b * b - a * c;
             if (disc < 0)
             {
@@ -268,7 +264,7 @@ namespace UnityEngine
         internal override float Hit(Vector3 o, Vector3 d)
         {
             float near = 0, far = float.MaxValue;
-            float[] os = { o.x - center.x, o.y - center.y, o.z - center.z };
+            float[] os = { o.x, o.y, o.z };
             float[] ds = { d.x, d.y, d.z };
             float[] half = { size.x / 2, size.y / 2, size.z / 2 };
             for (int i = 0; i < 3; i++)

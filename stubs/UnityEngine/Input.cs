@@ -18,7 +18,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -46,11 +45,11 @@ namespace UnityEngine
                 {
                     if (held)
                     {
-                        next.Add(new Touch { fingerId = i, position = touches[i].position, phase = TouchPhase.Ended });
+                        next.Add(new Touch { position = touches[i].position, phase = TouchPhase.Ended });
                     }
                     continue;
                 }
-                Touch t = new Touch { fingerId = i, position = fingers[i], phase = TouchPhase.Began };
+                Touch t = new Touch { position = fingers[i], phase = TouchPhase.Began };
                 if (held)
                 {
                     t.deltaPosition = fingers[i] - touches[i].position;
@@ -96,14 +95,10 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public enum NetworkReachability

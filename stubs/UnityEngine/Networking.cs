@@ -12,7 +12,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public string url { get; private set; }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture
@@ -30,7 +29,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             long code;
             string err;
             bytes = Networking.UnityWebRequest.Fetch(url, "GET", null, null, out code, out err);
@@ -79,8 +77,6 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public long responseCode { get; private set; }
-        public string error { get; private set; }
-        public bool isDone { get; private set; }
 
         public UnityWebRequest(string url, string method)
         {
@@ -103,15 +99,12 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             long code;
-            string err;
-            byte[] body = Fetch(url, method, uploadHandler, headers, out code, out err);
+            byte[] body = Fetch(url, method, uploadHandler, headers, out code, out _);
             responseCode = code;
-            error = err;
             if (downloadHandler != null)
             {
                 downloadHandler.data = body;
             }
-            isDone = true;
             return new UnityWebRequestAsyncOperation { isDone = true };
         }
 
