@@ -173,13 +173,9 @@ public static class Program
         emitter.colorBubblePrefab = new List<GameObject>();
         for (int i = 1; i <= 4; i++)
         {
-            emitter.colorBubblePrefab.Add(Prefab("Bubble_" + i, typeof(SphereCollider)));
-            Make("Effect_QiPao_posui", emitter.colorBubblePrefab[i - 1].transform, typeof(ParticleSystem));
-            Make("Ball", emitter.colorBubblePrefab[i - 1].transform, typeof(MeshRenderer));
+            emitter.colorBubblePrefab.Add(BubblePrefab("Bubble_" + i));
         }
-        emitter.whiteBubblePrefab = Prefab("Bubble_White", typeof(SphereCollider));
-        Make("Effect_QiPao_posui", emitter.whiteBubblePrefab.transform, typeof(ParticleSystem));
-        Make("Ball", emitter.whiteBubblePrefab.transform, typeof(MeshRenderer));
+        emitter.whiteBubblePrefab = BubblePrefab("Bubble_White");
 
         Prefab("ClickEffect", typeof(MeshRenderer));
         Prefab("effect_dianji_qipao_effect", typeof(ParticleSystem));
@@ -195,5 +191,14 @@ public static class Program
         GameObject go = Make(name, null, components);
         Host.RegisterResource(name, go);
         return go;
+    }
+
+    /// <summary>A bubble: its collider, the effect it breaks with and its ball.</summary>
+    private static GameObject BubblePrefab(string name)
+    {
+        GameObject bubble = Prefab(name, typeof(SphereCollider));
+        Make("Effect_QiPao_posui", bubble.transform, typeof(ParticleSystem));
+        Make("Ball", bubble.transform, typeof(MeshRenderer));
+        return bubble;
     }
 }

@@ -69,9 +69,9 @@ public class ArchiveManager : MSingleton<ArchiveManager>
         DestroyOBJ();
         currentPage = page;
         currentYear = year;
-        List<string> names = YearNames(year);
-        int end = Mathf.Min((page + 1) * NUMBER_OF_COLUMNS, names.Count);
         Dictionary<string, string> records = ReadRecords();
+        List<string> names = YearNames(records, year);
+        int end = Mathf.Min((page + 1) * NUMBER_OF_COLUMNS, names.Count);
         for (int i = page * NUMBER_OF_COLUMNS; i < end; i++)
         {
             string name = names[i];
@@ -108,16 +108,16 @@ public class ArchiveManager : MSingleton<ArchiveManager>
 
     public void NextPage()
     {
-        if ((currentPage + 1) * NUMBER_OF_COLUMNS < YearNames(currentYear).Count)
+        if ((currentPage + 1) * NUMBER_OF_COLUMNS < YearNames(ReadRecords(), currentYear).Count)
         {
             ReadArchiveInfo(currentPage + 1, currentYear);
         }
     }
 
-    private List<string> YearNames(int year)
+    private List<string> YearNames(Dictionary<string, string> records, int year)
     {
         List<string> names = new List<string>();
-        foreach (string name in ReadRecords().Keys)
+        foreach (string name in records.Keys)
         {
             if (name.StartsWith(year.ToString()))
             {

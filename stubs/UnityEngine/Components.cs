@@ -58,8 +58,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            Vector3 d = new Vector3((pos.x / Screen.width * 2 - 1) * TanY * Aspect, (pos.y / Screen.height * 2 - 1) * TanY, 1);
-            return new Ray(transform.position, transform.rotation * d);
+            return new Ray(transform.position, ScreenToWorldPoint(new Vector3(pos.x, pos.y, 1)) - transform.position);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)

@@ -43,10 +43,7 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-            }
+            Detach();
             parentTransform = p;
             if (p != null)
             {
