@@ -114,6 +114,7 @@ public class CameraPointColorRecognize : MonoBehaviour
         }
         tex = null;
         Camera.main.targetTexture = null;
+        RenderTexture.active = null;
     }
     public bool RecognizePosColor(Vector2 screenPos, Color targetColor, int colorOffset)
     {
@@ -156,6 +157,8 @@ public class CameraPointColorRecognize : MonoBehaviour
 
                 RGBToHSL(tt, out h, out s, out l);
                 dif_h = Mathf.Abs(h1 - h);
+                // Hue wraps at 360, so 358 and 2 are 4 apart.
+                dif_h = Mathf.Min(dif_h, 360 - dif_h);
                 dif_s = Mathf.Abs(s1 - s);
                 dif_l = Mathf.Abs(l1 - l);
                 // Hue is in degrees and saturation and lightness are 0 to 100, so dividing by 100

@@ -36,6 +36,7 @@ public class Delay : MonoBehaviour
     void OnDisable()
     {
         this.CancelInvoke();
+        isOnEnable = false;
     }
 
     void DelayFunc()

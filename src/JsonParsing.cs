@@ -255,12 +255,13 @@ public class JsonParsing : MSingleton<JsonParsing>
 
     public void ResetTitle () {
         try {
-            // Restarts at SN 1 and clears the score and error state for a new run.
+            // Restarts at SN 1 and resets the score and error state for a new run: every SN counts as
+            // wrong again until it is answered right.
             snNum = 1;
             test = 0;
             skip = 0;
             errorsCollection = null;
-            errorsCount.Clear();
+            errorsCount = new List<int>(quesDictInfo.Keys);
             isError = true;
             isStarText=true;
             errorsSn=string.Empty;

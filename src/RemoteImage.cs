@@ -22,6 +22,9 @@ public class RemoteImage : MonoBehaviour
     /// </summary>
     public void SetImgName(string imgUrl)
     {
+        // Leaves the old name's waiting list, so a load still running for it does not overwrite the
+        // new texture.
+        RemoteImageManager.Instance.UnReqRemoteImage(this);
         imgName = imgUrl;
         // A request is skipped only when the current texture's name already equals imgName.
         if (img.texture == null || img.texture.name != imgName)

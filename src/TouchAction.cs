@@ -292,7 +292,7 @@ public class TouchAction : MonoBehaviour
 			ClickActionHind(Global.PackageType, qipaoStr, hitInfo.transform.gameObject, hitInfo.transform.parent.gameObject);
 			touchCondition = TouchCondition.DEFAULT;
 		}
-		else if (hitInfo.transform.parent.gameObject.name == "ClickPanel")
+		else if (hitInfo.transform.parent.gameObject.name == "ClickPanel" && targetObj != null)
 		{
 			/*第一次加载时没有加载，后面就一直有clickEffect这个物体*/
 			if (clickEffect == null)
@@ -311,6 +311,10 @@ public class TouchAction : MonoBehaviour
 			}
 			MoveActionHind(Global.PackageType, targetObj, true);
 			touchCondition = TouchCondition.MOVE;
+		}
+		else
+		{
+			touchCondition = TouchCondition.DEFAULT;
 		}
 	}
 

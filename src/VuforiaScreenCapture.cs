@@ -116,7 +116,13 @@ public class VuforiaScreenCapture : MonoBehaviour
 		RenderTexture.active = rt;
 		texture.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
 		texture.Apply();
+		RenderTexture.active = null;
 
+		// A screen shot shown before is dropped.
+		if (img.texture != texture)
+		{
+			Destroy(img.texture);
+		}
 		img.texture = texture;
 
 		// Gives the main camera back its screen output.
@@ -150,6 +156,11 @@ public class VuforiaScreenCapture : MonoBehaviour
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
 		tex.Apply();
 
+		// The previous screen shot is dropped; the camera capture's texture is kept for reuse.
+		if (img.texture != texture)
+		{
+			Destroy(img.texture);
+		}
 		img.texture = tex;
 
 		byte[] data = tex.EncodeToJPG();

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Vuforia;
 using Xunit;
 
@@ -97,6 +98,8 @@ public class CardTests
         Host.Frame();
         Assert.True(c.RecognizePosColor(left, Color.red, 0));
         Assert.False(c.RecognizePosColor(left, Color.blue, 0));
+        // hue 357 is 3 from red's 0
+        Assert.True(c.RecognizePosColor(left, new Color(1, 0, 0.05f), 0));
         Assert.True(c.RecognizePosColor(new Vector2(1, 0.5f), Color.blue, 0));
 
         Assert.False(c.RecognizePosColor(left, dark, 0));
@@ -118,5 +121,9 @@ public class CardTests
         Recognizer().GetScreenColor(new Vector2(0.25f, 0.25f), (colour, last) => got += (colour.Equals(Color.red) ? "r" : "?") + (last ? "!" : ""));
         Host.Frame();
         Assert.Equal(new string('r', 100) + "!", got);
+        // a later screen shot reads the screen again, not the colour's render texture
+        Scene.Find<VuforiaScreenCapture>("Canvas/PhotoPanel").CaptureScreen();
+        Host.Frame();
+        Assert.Equal(Color.blue, ((Texture2D)Scene.Find<RawImage>("Canvas/PhotoPanel/Preview").texture).GetPixel(75, 75));
     }
 }

@@ -60,6 +60,16 @@ public class MiscTests
 		Assert.False(later.activeSelf || atStart.activeSelf);
 		Host.Frame();
 		Assert.True(later.activeSelf && atStart.activeSelf);
+
+		// shown and hidden again by other code before the delay ends: the next enable waits again
+		later.SetActive(false);
+		later.SetActive(true);
+		later.SetActive(true);
+		later.SetActive(false);
+		later.SetActive(true);
+		Assert.False(later.activeSelf);
+		Host.Frames(30);
+		Assert.True(later.activeSelf);
 	}
 
 	[Fact]

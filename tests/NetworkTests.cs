@@ -135,6 +135,12 @@ public class NetworkTests : IDisposable
 
 		File.WriteAllBytes(AppPlatform.GetRuntimePackagePath() + "/img/disk.png", Png(5));
 		Assert.Equal(5, Image("disk.png").Image.texture.width);
+		// a new name while the old one still downloads: the old load does not overwrite it
+		File.WriteAllBytes(folder + "/res/slow.png", Png(6));
+		RemoteImage e = Image("slow.png");
+		e.SetImgName("disk.png");
+		Host.Frames(2);
+		Assert.Equal(5, e.Image.texture.width);
 
 		RemoteImage d = Image("b.png");
 		SceneManager.LoadSceneAsync("main", LoadSceneMode.Single);

@@ -69,6 +69,23 @@ public class PhotoTests
         Host.Frame();
         Assert.Equal(2, calls);
         Assert.Equal(3, File.ReadAllLines(ShareUtil.GetSaveImgPath() + "/archive.txt").Length);
+
+        // then screen shots: they read the screen, and each drops the one before but not the camera's
+        Host.SetScreen(Picture(Color.blue));
+        VuforiaScreenCapture capture = Scene.Find<VuforiaScreenCapture>("Canvas/PhotoPanel");
+        RawImage preview = Scene.Find<RawImage>("Canvas/PhotoPanel/Preview");
+        Texture camera = preview.texture;
+        capture.CaptureScreen();
+        Host.Frame();
+        Texture2D shot = (Texture2D)preview.texture;
+        Assert.True(shot.GetPixel(5, 5).b > 0.8f);
+        capture.CaptureScreen();
+        Host.Frame();
+        Assert.True(shot == null && camera != null);
+        shot = (Texture2D)preview.texture;
+        button.onClick.Invoke();
+        Host.Frame();
+        Assert.True(shot == null);
     }
 
     [Fact]

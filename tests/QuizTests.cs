@@ -145,6 +145,13 @@ public class QuizTests
         quiz.DestroyAudio();
         Host.Frame();
         Assert.Null(quiz.GetComponent<AudioSource>());
+
+        // after the restart every question counts as wrong again until answered right
+        List<string> got = new List<string>();
+        quiz.NextQueston();
+        quiz.NextQueston();
+        quiz.AnswerCorrect("x", got.Add);
+        Assert.Equal(new[] { "1,2,3" }, got);
     }
 
     [Fact]

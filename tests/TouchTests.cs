@@ -66,7 +66,13 @@ public class TouchTests
     [Fact]
     public void TapOnGroundWalksTargetThere()
     {
-        GameObject jelly = Begin(true, "zhiwuwangguo", "Jellyfish_prefab_Parent");
+        Begin(true, "zhiwuwangguo", null);
+        // no target yet: the tap sends nothing walking and leaves no click pending
+        Touch(new Vector2(640, 150));
+        Touch();
+        Assert.Equal(TouchCondition.DEFAULT, TouchAction.touchCondition);
+
+        GameObject jelly = TouchAction.targetObj = Obj("Jellyfish_prefab_Parent");
         Vector3 start = jelly.transform.position;
         Touch(new Vector2(640, 150));
         Touch();

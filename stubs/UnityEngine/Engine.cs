@@ -169,7 +169,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += DeltaTime;
             Input.NextFrame();
-            RenderTexture.active = null;
             foreach (MonoBehaviour mb in Running())
             {
                 if (!mb.started && Runs(mb))
@@ -240,9 +239,14 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                Component c = (Component)obj;
-                Retire(c);
-                c.gameObject.components.Remove(c);
+                // A component, or an asset such as a texture.
+                Component c = obj as Component;
+                if (c != null)
+                {
+                    Retire(c);
+                    c.gameObject.components.Remove(c);
+                }
+                obj.destroyed = true;
                 return;
             }
             bool active = go.activeInHierarchy;
