@@ -112,6 +112,7 @@ public class CameraPointColorRecognize : MonoBehaviour
                 callback(c, i == edge - 1 && j == edge - 1);
             }
         }
+        Destroy(tex);
         tex = null;
         Camera.main.targetTexture = null;
         RenderTexture.active = null;

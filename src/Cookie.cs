@@ -33,6 +33,10 @@ public class Cookie : Dictionary<string, string>
 
 	public void Set(string name, string value, bool clearExisting = false)
 	{
+		if (clearExisting)
+		{
+			Clear();
+		}
 		if (ContainsKey(name))
 		{
 			this[name] = value;

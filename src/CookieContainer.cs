@@ -86,7 +86,7 @@ public class CookieContainer{
         string host = uri.Host;
         if (_cookies.ContainsKey(host))
         {
-            _cookies[host].Set(name, value);
+            _cookies[host].Set(name, value, clearExisting);
         }
         else
         {

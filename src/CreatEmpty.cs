@@ -32,9 +32,9 @@ public class CreatEmpty : MonoBehaviour
         {
             takeCard = new GameObject();
             takeCard.name = "TakeCard";
-            takeCard.transform.position = takeCardStartPos;
+            takeCard.transform.localPosition = takeCardStartPos;
             // Parented under the main camera so the viewfinder point stays 5 units in front of it.
-            takeCard.transform.parent = GameObject.FindWithTag("MainCamera").transform;
+            takeCard.transform.SetParent(GameObject.FindWithTag("MainCamera").transform, false);
         }
         
     }

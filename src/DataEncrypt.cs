@@ -9,6 +9,7 @@ public class DataEncrypt : MonoBehaviour {
         // same value.
         byte[] bytes = System.Text.Encoding.ASCII.GetBytes(input);
         byte[] hash = md5.ComputeHash(bytes);
+        md5.Dispose();
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         for (int i = 0; i < hash.Length; i++)
         {

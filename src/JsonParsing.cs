@@ -339,10 +339,12 @@ public class JsonParsing : MSingleton<JsonParsing>
                             RenColEnable(mTrackableBehaviour.transform.Find(mTrackableBehaviour.name+"_Parent").gameObject);
                         }
                     }
-                    callback(errorsCollection);
+                    if (callback != null) {
+                        callback(errorsCollection);
+                    }
                     isCallBack=false;
                 }
-            } else {
+            } else if (callback != null) {
                 // A wrong answer before the last question reports "erro" instead of a list.
                 callback ("erro");
             }
@@ -536,11 +538,16 @@ public class JsonParsing : MSingleton<JsonParsing>
                 if (_childCount >0) {
                     for (int i = 0; i < _childCount; i++) {
                         try {
-                            // A child without a skinned mesh renderer is skipped. The
-                            // `MeshRenderer` path runs only if this lookup throws.
+                            // A child without a skinned mesh renderer has its mesh renderer
+                            // hidden instead.
                             var _skinRender = modelObj.transform.GetChild(i).GetComponent<SkinnedMeshRenderer>();
                             if (null != _skinRender) {
                                 modelObj.transform.GetChild(i).GetComponent<SkinnedMeshRenderer>().enabled = false;
+                            } else {
+                                var _meshRender = modelObj.transform.GetChild(i).GetComponent<MeshRenderer>();
+                                if (null != _meshRender) {
+                                    _meshRender.enabled = false;
+                                }
                             }
                         } catch {
                             var _renderer = modelObj.transform.GetChild(i).GetComponent<MeshRenderer>();

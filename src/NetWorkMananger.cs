@@ -317,7 +317,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
     /// <summary>
     /// For GET/DELETE, a single parameter becomes a path segment: "user" with {"id":"42"} gives
     /// "user/42". Several become "user/?a=1&amp;b=2&amp;", where non-string values are skipped and
-    /// values are appended as they are.
+    /// values are escaped.
     /// </summary>
     public string JointHttpUrl(string api, string method, Dictionary<string, object> bodyDict)
     {
@@ -333,7 +333,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
                 {
                     while (it.MoveNext())
                     {
-                        urlStrBuilder.Append(it.Current.Value);
+                        urlStrBuilder.Append(Uri.EscapeDataString(Convert.ToString(it.Current.Value)));
                     }
                 }
                 else
@@ -341,10 +341,10 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
                     urlStrBuilder.Append('?');
                     while (it.MoveNext())
                     {
-                        if (it.Current.Value.GetType() != typeof(string))
+                        if (!(it.Current.Value is string))
                             continue;
 
-                        urlStrBuilder.AppendFormat("{0}={1}&", it.Current.Key, it.Current.Value.ToString());
+                        urlStrBuilder.AppendFormat("{0}={1}&", it.Current.Key, Uri.EscapeDataString(it.Current.Value.ToString()));
                     }
                 }
             }

@@ -217,17 +217,18 @@ public class RemoteImageManager
         DebugConsole.Log(string.Format("[Remote Image]:start download {0}", url));
         WWW www = new WWW(url);
         yield return www;
+        Texture2D texture = null;
         // On error nothing is cached or written, so a later request downloads again.
         if (!string.IsNullOrEmpty(www.error))
         {
             DebugConsole.Log(string.Format("[Remote Image]:{0},error:{1}", url,www.error));
         }
-        else if (www.texture != null)
+        else if ((texture = www.texture) != null)
         {
             string destPath = string.Format("{0}/img/{1}", AppPlatform.GetRuntimePackagePath(), imgName);
             // Written to disk so later launches load from the file instead of the server.
             File.WriteAllBytes(destPath, www.bytes);
-            textureDict.Add(imgName, www.texture);
+            textureDict.Add(imgName, texture);
         }
         www.Dispose();
 

@@ -30,6 +30,12 @@ public class VuforiaScreenCapture : MonoBehaviour
 		texture = new Texture2D(rt.width, rt.height);
 	}
 
+	void OnDestroy()
+	{
+		rt.Release();
+		Destroy(texture);
+	}
+
 	private void OnDisable()
 	{
 		// Drops the pending share image and bytes; SaveImg needs a new capture after this.
@@ -144,9 +150,11 @@ public class VuforiaScreenCapture : MonoBehaviour
 	private IEnumerator CaptureScreenShoot()
 	{
 		int count = transform.childCount;
+		bool[] wasActive = new bool[count];
 		// Hides this object's own children so the preview and buttons are left out of the shot.
 		for (int i = 0; i < count; i++)
 		{
+			wasActive[i] = transform.GetChild(i).gameObject.activeSelf;
 			transform.GetChild(i).gameObject.SetActive(false);
 		}
 
@@ -167,10 +175,10 @@ public class VuforiaScreenCapture : MonoBehaviour
 		ShareUtil.PushShareImg(data);
 		imgData = data;
 
-		// Every child is re-enabled, including ones that were inactive before.
+		// Each child gets back the state it had before the shot.
 		for (int i = 0; i < count; i++)
 		{
-			transform.GetChild(i).gameObject.SetActive(true);
+			transform.GetChild(i).gameObject.SetActive(wasActive[i]);
 		}
 	}
 	#endregion
