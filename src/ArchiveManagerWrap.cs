@@ -38,12 +38,12 @@ public class ArchiveManagerWrap
 		try
 		{
 			// The count includes the instance at index 1, so scripts must call this with colon
-			// syntax, for example mgr:WriteArchiveInfo(name, type).
+			// syntax, for example mgr:WriteArchiveInfo(name, file).
 			ToLua.CheckArgsCount(L, 3);
 			ArchiveManager archiveManager = (ArchiveManager)ToLua.CheckObject(L, 1, typeof(ArchiveManager));
-			string mdataName = ToLua.CheckString(L, 2);
-			string type = ToLua.CheckString(L, 3);
-			archiveManager.WriteArchiveInfo(mdataName, type);
+			string name = ToLua.CheckString(L, 2);
+			string file = ToLua.CheckString(L, 3);
+			archiveManager.WriteArchiveInfo(name, file);
 			// The return value is the number of results pushed onto the Lua stack. It is 0 for
 			// void calls.
 			return 0;
@@ -63,8 +63,8 @@ public class ArchiveManagerWrap
 		{
 			ToLua.CheckArgsCount(L, 2);
 			ArchiveManager archiveManager = (ArchiveManager)ToLua.CheckObject(L, 1, typeof(ArchiveManager));
-			string path = ToLua.CheckString(L, 2);
-			archiveManager.DeleteArchiveInfo(path);
+			string name = ToLua.CheckString(L, 2);
+			archiveManager.DeleteArchiveInfo(name);
 			return 0;
 		}
 		catch (Exception e)
@@ -80,8 +80,8 @@ public class ArchiveManagerWrap
 		{
 			ToLua.CheckArgsCount(L, 2);
 			ArchiveManager archiveManager = (ArchiveManager)ToLua.CheckObject(L, 1, typeof(ArchiveManager));
-			string path = ToLua.CheckString(L, 2);
-			archiveManager.DeleteArchivaAndFile(path);
+			string name = ToLua.CheckString(L, 2);
+			archiveManager.DeleteArchivaAndFile(name);
 			return 0;
 		}
 		catch (Exception e)
@@ -189,8 +189,8 @@ public class ArchiveManagerWrap
 		{
 			o = ToLua.ToObject(L, 1);
 			ArchiveManager archiveManager = (ArchiveManager)o;
-			int nUMBER_OF_COLUMNS = archiveManager.NUMBER_OF_COLUMNS;
-			LuaDLL.lua_pushinteger(L, nUMBER_OF_COLUMNS);
+			int numberOfColumns = archiveManager.NUMBER_OF_COLUMNS;
+			LuaDLL.lua_pushinteger(L, numberOfColumns);
 			return 1;
 		}
 		catch (Exception e)
@@ -243,8 +243,8 @@ public class ArchiveManagerWrap
 		{
 			obj = ToLua.ToObject(L, 1);
 			ArchiveManager archiveManager = (ArchiveManager)obj;
-			int nUMBER_OF_COLUMNS = (int)LuaDLL.luaL_checknumber(L, 2);
-			archiveManager.NUMBER_OF_COLUMNS = nUMBER_OF_COLUMNS;
+			int numberOfColumns = (int)LuaDLL.luaL_checknumber(L, 2);
+			archiveManager.NUMBER_OF_COLUMNS = numberOfColumns;
 			return 0;
 		}
 		catch (Exception e)

@@ -57,7 +57,7 @@ public class Bubble : MonoBehaviour {
     /// <summary>
     /// 破碎特效
     /// </summary>
-    private GameObject borkenEffect;
+    private GameObject brokenEffect;
 
     // Use this for initialization
     void Start () {
@@ -69,9 +69,9 @@ public class Bubble : MonoBehaviour {
     /// </summary>
     public void Rest()
     {
-        if (borkenEffect == null)
+        if (brokenEffect == null)
         {
-            borkenEffect = transform.Find("Effect_QiPao_posui").gameObject;
+            brokenEffect = transform.Find("Effect_QiPao_posui").gameObject;
         }
 
         if (state != BubbleState.Broken)
@@ -164,18 +164,18 @@ public class Bubble : MonoBehaviour {
     /// <param name="isShow">是否显示</param>
     private void ShowBrokenEffect(bool isShow)
     {
-        if (borkenEffect == null)
+        if (brokenEffect == null)
         {
             print(gameObject.name);
         }
 
-        borkenEffect.gameObject.SetActive(isShow);
+        brokenEffect.gameObject.SetActive(isShow);
         // Counts down so GetChild keeps valid indices, and every child except the effect is
         // toggled the other way.
         for (int i = transform.childCount; i > 0; i--)
         {
             Transform child = transform.GetChild(i - 1);
-            if (child.gameObject != borkenEffect)
+            if (child.gameObject != brokenEffect)
             {
                 child.gameObject.SetActive(!isShow);
             }

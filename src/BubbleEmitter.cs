@@ -42,7 +42,7 @@ public partial class BubbleEmitter : MonoBehaviour {
     /// <summary>
     /// 白色气泡
     /// </summary>
-    private List<Bubble> whihteBubbles;
+    private List<Bubble> whiteBubbles;
     /// <summary>
     /// 所有气泡
     /// </summary>
@@ -56,18 +56,18 @@ public partial class BubbleEmitter : MonoBehaviour {
     /// </summary>
     private List<int> excludeId;
 
-    private int quarantMaxCount;
+    private int quadrantMaxCount;
 
     private bool isEmit;
 
 	// Use this for initialization
 	void Start () {
         colorBubbles = new List<Bubble>();
-        whihteBubbles = new List<Bubble>();
+        whiteBubbles = new List<Bubble>();
         allBubbles = new List<Bubble>();
         excludeId = new List<int>();
         quadrantFlags = new int[4];
-        quarantMaxCount = totalCount / quadrantFlags.Length;
+        quadrantMaxCount = totalCount / quadrantFlags.Length;
         CreateBubbles();
     }
     /// <summary>
@@ -96,30 +96,30 @@ public partial class BubbleEmitter : MonoBehaviour {
     private IEnumerator Emit()
     {
         int count = allBubbles.Count;
-        int[] indicesFalg = new int[count];
+        int[] indicesFlag = new int[count];
         for (int i = 0; i < count; ++i)
         {
-            indicesFalg[i] = 0;
+            indicesFlag[i] = 0;
         }
 
         int index = -1;
         int checkedCount = 0;
         while (checkedCount < count)
         {
-            while (index < 0 || indicesFalg[index] == 1)
+            while (index < 0 || indicesFlag[index] == 1)
             {
                 index = UnityEngine.Random.Range(0, count);
             }
             if (!allBubbles[index].activeable)
             {
-                indicesFalg[index] = 1;
+                indicesFlag[index] = 1;
                 index = -1;
                 checkedCount++;
                 continue;
             }
             allBubbles[index].gameObject.SetActive(true);
             allBubbles[index].Rest();
-            indicesFalg[index] = 1;
+            indicesFlag[index] = 1;
             index = -1;
             yield return new WaitForSeconds(1);
             checkedCount++;
@@ -213,10 +213,10 @@ public partial class BubbleEmitter : MonoBehaviour {
     private void HandleClick(Vector3 pos)
     {
         //UI点击
-        UnityEngine.EventSystems.PointerEventData pointerenventdata = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        pointerenventdata.position = pos;
+        UnityEngine.EventSystems.PointerEventData pointerEventData = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        pointerEventData.position = pos;
         List<UnityEngine.EventSystems.RaycastResult> list = new List<UnityEngine.EventSystems.RaycastResult>();
-        UnityEngine.EventSystems.EventSystem.current.RaycastAll(pointerenventdata, list);
+        UnityEngine.EventSystems.EventSystem.current.RaycastAll(pointerEventData, list);
         if (list.Count > 0)
         {
             print(list[0].gameObject.name);
@@ -277,7 +277,7 @@ public partial class BubbleEmitter : MonoBehaviour {
     /// <returns></returns>
     private Bubble CreateBubble(GameObject prefab, int type)
     {
-        int quarant = 1; //象限
+        int quadrant = 1; //象限
         Vector3 startPos;
         GameObject go = GameObject.Instantiate<GameObject>(prefab);
         Bubble bubble = go.AddComponent<Bubble>();
@@ -288,8 +288,8 @@ public partial class BubbleEmitter : MonoBehaviour {
         //设置母物体和起始位置
 
         bubble.transform.SetParent(gameObject.transform, false);
-        GetStartPos(out startPos, out quarant);
-        bubble.quarant = quarant; //设置象限
+        GetStartPos(out startPos, out quadrant);
+        bubble.quarant = quadrant; //设置象限
         bubble.gameObject.layer = LayerMask.NameToLayer("Bubble");
         bubble.transform.localPosition = startPos;
         bubble.gameObject.SetActive(false);

@@ -7,7 +7,7 @@ ITrackableEventHandler
 {
     private TrackableBehaviour mTrackableBehaviour;
 
-    AudioSource audioSour;
+    AudioSource audioSource;
 
     GameObject[] otherMainCard;
     GameObject[] otherAdditCard;
@@ -106,7 +106,7 @@ ITrackableEventHandler
         }
 
 
-        audioSour = null;
+        audioSource = null;
         // Removes the AudioSource so a voice does not keep playing after the card is lost.
         Destroy(GetComponent<TrackableBehaviour>().GetComponent<AudioSource>());
 

@@ -63,14 +63,14 @@ public class CameraPointColorRecognize : MonoBehaviour
             enabled = false;
             return;
         }
-        GameObject BackGround = GameObject.Find("ARCamera/Camera/BackgroundPlane");
-        camTexture = BackGround.GetComponent<Renderer>().material.mainTexture as Texture2D;
-        StartCoroutine(SetCanRegnize());
+        GameObject background = GameObject.Find("ARCamera/Camera/BackgroundPlane");
+        camTexture = background.GetComponent<Renderer>().material.mainTexture as Texture2D;
+        StartCoroutine(SetCanRecognize());
         // Half the screen size to match w and h in WaitGetScreenColor.
         rt = new RenderTexture(Screen.width / 2, Screen.height / 2, 24);
     }
 
-    IEnumerator SetCanRegnize()
+    IEnumerator SetCanRecognize()
     {
         // Waits five frames so the background texture is filled before colours are sampled.
         for (int i = 0; i < 5; i++)
@@ -133,13 +133,13 @@ public class CameraPointColorRecognize : MonoBehaviour
         int b = gap;
         int m = 0, n = 0;
 
-        Color32 tt;
+        Color32 pixel;
         float h, s, l;
 
         float h1, s1, l1;
         RGBToHSL(targetColor, out h1, out s1, out l1);
 
-        float differ1 = 0f;
+        float difference = 0f;
 
         float dif_h, dif_s, dif_l;
 
@@ -154,9 +154,9 @@ public class CameraPointColorRecognize : MonoBehaviour
                 n = y - b;
                 n = Mathf.Clamp(n, 0, height - 1);
 
-                tt = (Color32)camTexture.GetPixel(m, n);
+                pixel = (Color32)camTexture.GetPixel(m, n);
 
-                RGBToHSL(tt, out h, out s, out l);
+                RGBToHSL(pixel, out h, out s, out l);
                 dif_h = Mathf.Abs(h1 - h);
                 // Hue wraps at 360, so 358 and 2 are 4 apart.
                 dif_h = Mathf.Min(dif_h, 360 - dif_h);
@@ -164,8 +164,8 @@ public class CameraPointColorRecognize : MonoBehaviour
                 dif_l = Mathf.Abs(l1 - l);
                 // Hue is in degrees and saturation and lightness are 0 to 100, so dividing by 100
                 // puts scope 0.2 at about 20 units.
-                differ1 = Mathf.Sqrt(hueBias * dif_h * dif_h + saturationBias * dif_s * dif_s + luminanceBias * dif_l *dif_l) / 100;
-                if (differ1 < scope)
+                difference = Mathf.Sqrt(hueBias * dif_h * dif_h + saturationBias * dif_s * dif_s + luminanceBias * dif_l *dif_l) / 100;
+                if (difference < scope)
                 {
                     recogCount++;
                 }

@@ -41,10 +41,10 @@ public class CreatEmpty : MonoBehaviour
 
     public void Destoryempty()
     {
-        GameObject oldCreatOB = GameObject.Find("TakeCard");
-        if (null != oldCreatOB)
+        GameObject oldTakeCard = GameObject.Find("TakeCard");
+        if (null != oldTakeCard)
         {
-            Destroy(oldCreatOB);
+            Destroy(oldTakeCard);
         }
         else
         {

@@ -99,7 +99,7 @@ public class JsonParsing : MSingleton<JsonParsing>
         // `Contains`.
         DictEmpty();
         var dic = MiniJSONS.Deserialize(message) as Dictionary<string,object>;
-        var listList = dic [item_title] as List<object>;
+        var rows = dic [item_title] as List<object>;
         // The file must have a top-level `name` key, and for this course also `environmentCard`
         // and `flowerCard`. A missing key throws.
         courseName = dic ["name"].ToString ();
@@ -109,54 +109,54 @@ public class JsonParsing : MSingleton<JsonParsing>
         if (courseName == "zhiwuwangguo") {
             var  listEnvCard = dic ["environmentCard"] as List<object>;
             var listFlowerCard = dic ["flowerCard"] as List<object>;
-            for(int k=0;k<listList.Count;k++){
-                var dic_1 = listList[k] as Dictionary<string,object>;
+            for(int k=0;k<rows.Count;k++){
+                var row = rows[k] as Dictionary<string,object>;
                 switch (mod) {
                 case Modle.questions:
-                    QuestionManage(dic_1, item1, item2, item3);
+                    QuestionManage(row, item1, item2, item3);
                     break;
                 case Modle.modelInteraction:
                     ModelInteraction modInfo = new ModelInteraction ();
-                    modInfo.mainCardName = dic_1[item1].ToString();
-                    modInfo.additCardName_01 = dic_1["AdditCardName"].ToString();
-                    modInfo.additCardName_02 = dic_1["ActionModelName"].ToString();
+                    modInfo.mainCardName = row[item1].ToString();
+                    modInfo.additCardName_01 = row["AdditCardName"].ToString();
+                    modInfo.additCardName_02 = row["ActionModelName"].ToString();
                     // `Add` throws if a main card name appears twice in the file.
                     modIntDictInfo.Add(modInfo.mainCardName,modInfo);
-                    modActionDict.Add(dic_1["AdditCardName"].ToString (),dic_1["ActionModelName"].ToString());
+                    modActionDict.Add(row["AdditCardName"].ToString (),row["ActionModelName"].ToString());
                     hintAdditCardDict.Add(modInfo.additCardName_01,modInfo.mainCardName);
                     break;
                 }
             }
             for (int i = 0; i < listFlowerCard.Count; i++) {
-                var dic_1 = listFlowerCard [i] as Dictionary<string,object>;
-                flowerList.Add (dic_1 ["flowerName"].ToString ());
+                var row = listFlowerCard [i] as Dictionary<string,object>;
+                flowerList.Add (row ["flowerName"].ToString ());
             }
             for (int j = 0; j < listEnvCard.Count; j++) {
-                var dic_1 = listEnvCard [j] as Dictionary<string,object>;
+                var row = listEnvCard [j] as Dictionary<string,object>;
                 // Every environment card maps to the same `flowerList` instance. Any listed flower
                 // therefore pairs with any environment card, and changing the list changes it for
                 // all of them.
-                flowerAndEnvDict.Add (dic_1 ["cardName"].ToString (), flowerList);
+                flowerAndEnvDict.Add (row ["cardName"].ToString (), flowerList);
             }
         }else{
-            for(int i=0;i<listList.Count;i++){
-                var dic_1 = listList[i] as Dictionary<string,object>;
+            for(int i=0;i<rows.Count;i++){
+                var row = rows[i] as Dictionary<string,object>;
                 switch (mod) {
                 case Modle.questions:
-                    QuestionManage(dic_1, item1, item2, item3);
+                    QuestionManage(row, item1, item2, item3);
                     break;
                 case Modle.modelInteraction:
                     ModelInteraction modInfo = new ModelInteraction ();
-                    modInfo.mainCardName = dic_1[item1].ToString();
-                    modInfo.additCardName_01 = dic_1[item2].ToString();
-                    modInfo.additCardName_02 = dic_1[item3].ToString();
+                    modInfo.mainCardName = row[item1].ToString();
+                    modInfo.additCardName_01 = row[item2].ToString();
+                    modInfo.additCardName_02 = row[item3].ToString();
                     modIntDictInfo.Add(modInfo.mainCardName,modInfo);
                     // An additional card name may appear only once across all rows; a repeat
                     // throws in `modActionDict` and `hintAdditCardDict`.
-                    modActionDict.Add(dic_1[item2].ToString (),dic_1["ActionModelName_01"].ToString());
-                    modActionDict.Add(dic_1[item3].ToString (),dic_1["ActionModelName_02"].ToString());
-                    hintAdditCardDict.Add(dic_1[item2].ToString(),dic_1[item1].ToString());
-                    hintAdditCardDict.Add(dic_1[item3].ToString(),dic_1[item1].ToString());
+                    modActionDict.Add(row[item2].ToString (),row["ActionModelName_01"].ToString());
+                    modActionDict.Add(row[item3].ToString (),row["ActionModelName_02"].ToString());
+                    hintAdditCardDict.Add(row[item2].ToString(),row[item1].ToString());
+                    hintAdditCardDict.Add(row[item3].ToString(),row[item1].ToString());
                     break;
                 }
             }
@@ -186,14 +186,14 @@ public class JsonParsing : MSingleton<JsonParsing>
     private void ModelInteractionDictionaryAdd(string message) {
         modIntDictInfo = new Dictionary<string,ModelInteraction>();
         var dic = MiniJSONS.Deserialize(message) as Dictionary<string,object>;
-        var listList = dic ["relationship"] as List<object>;
+        var rows = dic ["relationship"] as List<object>;
     }
 
     private void ReloadPath(string fileName){
-        PathParshing(false,fileName);
+        PathParsing(false,fileName);
     }
 
-    private void PathParshing(bool isPcPath ,string fileName) {
+    private void PathParsing(bool isPcPath ,string fileName) {
         if (isPcPath) {
             System.IO.StreamReader sr = System.IO.File.OpenText (fileName);
             input = sr.ReadToEnd ();
@@ -563,8 +563,8 @@ public class JsonParsing : MSingleton<JsonParsing>
     }
 
     //模型交互互展示文字
-    public string GetModActionName(string kay) {
+    public string GetModActionName(string key) {
         // An unknown key throws `KeyNotFoundException`.
-        return modActionDict [kay].ToString ();
+        return modActionDict [key].ToString ();
     }
 }

@@ -233,19 +233,19 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
         Debug.Log(string.Format("url:{0}", url));
         if (method == "GET")
         {
-            UnityWebClientSingleton.Instance.Get(url, OnHttpReponse);
+            UnityWebClientSingleton.Instance.Get(url, OnHttpResponse);
         }
         else if (method == "DELETE")
         {
-            UnityWebClientSingleton.Instance.Delete(url, OnHttpReponse);
+            UnityWebClientSingleton.Instance.Delete(url, OnHttpResponse);
         }
         else if (method == "POST")
         {
-            UnityWebClientSingleton.Instance.Post(url, body, OnHttpReponse);
+            UnityWebClientSingleton.Instance.Post(url, body, OnHttpResponse);
         }
         else if (method == "PUT")
         {
-            UnityWebClientSingleton.Instance.Put(url, body, OnHttpReponse);
+            UnityWebClientSingleton.Instance.Put(url, body, OnHttpResponse);
         }
         else
         {
@@ -281,7 +281,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
     /// with parameters the last segment is dropped, e.g. "user/42" and "user/?a=1&amp;" both become
     /// "user".
     /// </summary>
-    private void OnHttpReponse(UnityWebRequest req)
+    private void OnHttpResponse(UnityWebRequest req)
     {
         long code = req.responseCode;
         string url = req.url;
@@ -350,7 +350,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
             }
             else
             {
-                // Records parameterless APIs so OnHttpReponse can tell them apart from ones ending
+                // Records parameterless APIs so OnHttpResponse can tell them apart from ones ending
                 // in a value segment.
                 if (!noneParamsGetAPIList.Contains(api))
                 {

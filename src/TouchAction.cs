@@ -20,7 +20,7 @@ public class TouchAction : MonoBehaviour
 	public static float tarVect = 1.0f;
 	public static int rotateIndex = 1;
 
-	private Touch oldThouch1, oldThouch2;
+	private Touch oldTouch1, oldTouch2;
 	private Vector2 p1;
 	private Vector2 p2;
 	private float oldDistance;
@@ -29,7 +29,7 @@ public class TouchAction : MonoBehaviour
 	private float newDistance;
 	private float scale_min = 0.5f;
 	private float scale_max = 2.5f;
-	private Vector3 thisOne;
+	private Vector3 baseScale;
 
 	[HideInInspector]
 	public static GameObject targetObj;
@@ -65,7 +65,7 @@ public class TouchAction : MonoBehaviour
     // Use this for initialization
     void Start()
 	{
-		thisOne = Vector3.one;
+		baseScale = Vector3.one;
 		objCache = gameObject;
 		//得到场景中的Canvas组件
 		graphicRaycaster = GameObject.FindGameObjectWithTag("MainCanvas").GetComponent<GraphicRaycaster>();
@@ -424,21 +424,21 @@ public class TouchAction : MonoBehaviour
 			_rotateTime = 1;
 			//双指操作
 			//得到手指0和手指1  触控时确定手指状态
-			Touch thouch1 = Input.GetTouch(0);
-			Touch thouch2 = Input.GetTouch(1);
+			Touch touch1 = Input.GetTouch(0);
+			Touch touch2 = Input.GetTouch(1);
 
 			// Base scale and finger distance are taken when the second finger lands.
-			if (thouch2.phase == TouchPhase.Began)
+			if (touch2.phase == TouchPhase.Began)
 			{
-				thisOne = targetObj.transform.localScale;
-				oldThouch2 = thouch2;
-				oldThouch1 = thouch1;
+				baseScale = targetObj.transform.localScale;
+				oldTouch2 = touch2;
+				oldTouch1 = touch1;
 				p1 = Input.GetTouch(0).position;
 				p2 = Input.GetTouch(1).position;
 				oldDistance = Vector2.Distance(p1, p2);
 			}
 
-			if (thouch1.phase == TouchPhase.Moved || thouch2.phase == TouchPhase.Moved)
+			if (touch1.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)
 			{
 				np1 = Input.GetTouch(0).position;
 				np2 = Input.GetTouch(1).position;
@@ -480,7 +480,7 @@ public class TouchAction : MonoBehaviour
 					else if (touchCondition == TouchCondition.SIZE)
 					{
 						//最终保存的比例应该是
-						tarVect = Mathf.Clamp((thisOne * (newDistance / oldDistance)).x, scale_min, scale_max);
+						tarVect = Mathf.Clamp((baseScale * (newDistance / oldDistance)).x, scale_min, scale_max);
 						//设置物体trans的比例 也应该是经过 d1 / d2 之后 乘以原先物体的比例
 						targetObj.transform.localScale = new Vector3(tarVect, tarVect, tarVect);
 					}
@@ -563,10 +563,10 @@ public class TouchAction : MonoBehaviour
 	/// <param name="parent"></param>
 	private void EffectLoadAndPlay(string effName, Transform targetTrans, Transform parent)
 	{
-		GameObject eff = GameObject.Instantiate((GameObject)ResourceManager.Instance.GetModelResource(effName, ((int temp) =>
+		GameObject eff = GameObject.Instantiate((GameObject)ResourceManager.Instance.GetModelResource(effName, ((int code) =>
 		{
 			// A -100 result from the loader aborts with an exception.
-			if (temp == -100)
+			if (code == -100)
 			{
 				throw new System.Exception("no");
 			}

@@ -68,10 +68,10 @@ public class VuforiaScreenCapture : MonoBehaviour
 	{
 		// The raw shot goes to "<time>.jpg". Watermark writes "<time>W.jpg" into the same folder,
 		// and only that file is shared and saved to the album.
-		string saveNamepng = Global.CurrentTime;
-		string imageName = saveNamepng + ".jpg";
-		string Watermarkname = saveNamepng + "W.jpg";
-		ArchiveManager.Instance.WriteArchiveInfo(saveNamepng, imageName);
+		string saveName = Global.CurrentTime;
+		string imageName = saveName + ".jpg";
+		string Watermarkname = saveName + "W.jpg";
+		ArchiveManager.Instance.WriteArchiveInfo(saveName, imageName);
 
 		string path = ShareUtil.GetSaveImgPath() + "/" + imageName;
 		string dir = System.IO.Path.GetDirectoryName(path);
