@@ -30,8 +30,7 @@ public class AgeChoice : MSingleton<AgeChoice>
 
         if (!isActive)
         {
-            string[] date = null;
-            date = DateControl.GetDateInfo().Split(new char[] { '-' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] date = DateControl.GetDateInfo().Split(new char[] { '-' }, System.StringSplitOptions.RemoveEmptyEntries);
             System.DateTime time = System.DateTime.Today;
             // Only a year and month later than today in the current year, or a later day in the
             // current month and year, is rejected; the panel then stays open.
@@ -60,10 +59,9 @@ public class AgeChoice : MSingleton<AgeChoice>
     /// </summary>
     public void GitURLDate()
     {
-        string[] date = null;
         if (placeholder!=null)
         {
-            date = placeholder.text.Split(new char[] { '-' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] date = placeholder.text.Split(new char[] { '-' }, System.StringSplitOptions.RemoveEmptyEntries);
             DateControl.year = int.Parse(date[0]);
             DateControl.month = int.Parse(date[1]);
             DateControl.day = int.Parse(date[2]);

@@ -81,9 +81,7 @@ public class Bubble : MonoBehaviour {
         // breaks.
         velocity = new Vector3(Random.Range(-0.2f, 0.2f), Random.Range(0.15f, 0.2f), Random.Range(-0.2f, 0.2f));
 
-        float randomAcc = Random.Range(0.005f, 0.008f);
-
-        acceleration = randomAcc;
+        acceleration = Random.Range(0.005f, 0.008f);
 
         // factor scales the velocity each frame, so with velocity.y at 0.15 and factor at 0.02 a
         // bubble rises 0.003 per frame.

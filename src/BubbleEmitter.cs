@@ -277,7 +277,7 @@ public partial class BubbleEmitter : MonoBehaviour {
     /// <returns></returns>
     private Bubble CreateBubble(GameObject prefab, int type)
     {
-        int quadrant = 1; //象限
+        int quadrant; //象限
         Vector3 startPos;
         GameObject go = GameObject.Instantiate<GameObject>(prefab);
         Bubble bubble = go.AddComponent<Bubble>();
@@ -304,7 +304,7 @@ public partial class BubbleEmitter : MonoBehaviour {
     {
         ReleaseStartPos(bubble.quarant);
         Vector3 pos;
-        int quadrant = 1;
+        int quadrant;
         GetStartPos(out pos, out quadrant);
         bubble.transform.localPosition = pos;
         bubble.quarant = quadrant;

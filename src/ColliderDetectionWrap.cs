@@ -3,8 +3,8 @@ public class ColliderDetectionWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(ColliderDetection), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		L.EndClass();
 	}
 	/// <summary>

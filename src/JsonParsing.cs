@@ -565,6 +565,6 @@ public class JsonParsing : MSingleton<JsonParsing>
     //模型交互互展示文字
     public string GetModActionName(string key) {
         // An unknown key throws `KeyNotFoundException`.
-        return modActionDict [key].ToString ();
+        return modActionDict [key];
     }
 }

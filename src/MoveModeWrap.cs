@@ -7,17 +7,17 @@ public class MoveModeWrap
 	/// The values are registered with no setter, so scripts can read them but cannot reassign
 	/// them. Scripts set TouchAction.moveMode with them.
 	/// </summary>
-	public static void Register(LuaInterface.LuaState L)
+	public static void Register(LuaState L)
 	{
 		L.BeginEnum(typeof(MoveMode));
-		L.RegVar("CLICKMODE", new LuaInterface.LuaCSFunction(MoveModeWrap.get_CLICKMODE), null);
-		L.RegVar("DRAWMODE", new LuaInterface.LuaCSFunction(MoveModeWrap.get_DRAWMODE), null);
-		L.RegFunction("IntToEnum", new LuaInterface.LuaCSFunction(MoveModeWrap.IntToEnum));
+		L.RegVar("CLICKMODE", get_CLICKMODE, null);
+		L.RegVar("DRAWMODE", get_DRAWMODE, null);
+		L.RegFunction("IntToEnum", IntToEnum);
 		L.EndEnum();
 	}
 
 
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_CLICKMODE(IntPtr L)
 	{
 		ToLua.Push(L, MoveMode.CLICKMODE);
@@ -25,7 +25,7 @@ public class MoveModeWrap
 	}
 
 
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_DRAWMODE(IntPtr L)
 	{
 		ToLua.Push(L, MoveMode.DRAWMODE);
@@ -33,7 +33,7 @@ public class MoveModeWrap
 	}
 
 
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IntToEnum(IntPtr L)
 	{
 		// lua_tonumber yields 0 for a non-numeric argument, and fractions truncate toward zero.

@@ -388,8 +388,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
     public string GetResolution()
     {
         // Pixel size as "width*height", e.g. "1080*1920".
-        string strResolution = Screen.width + "*" + Screen.height;
-        return strResolution;
+        return Screen.width + "*" + Screen.height;
     }
 
 	/// <summary>
@@ -421,7 +420,7 @@ public class NetWorkMananger : TSingleton<NetWorkMananger> {
         // Diagonal in inches is the pixel diagonal divided by dpi, e.g. 1536x2048 at 264 dpi gives
         // 2560/264 ≈ 9.7, so "pad". If Screen.dpi is 0 the result is infinity, which also returns
         // "pad".
-        float inch = Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / Screen.dpi;
+        float inch = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
         if (inch >= 7)
         {
             //平板

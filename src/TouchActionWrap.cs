@@ -4,32 +4,27 @@ using LuaInterface;
 
 public class TouchActionWrap
 {
-	public TouchActionWrap()
-	{
-	}
-	
-	
-	public static void Register(LuaInterface.LuaState L)
+	public static void Register(LuaState L)
 	{
 		// Registering MonoBehaviour as the base lets scripts reach inherited members through this
 		// type's table.
-		L.BeginClass(typeof(TouchAction), typeof(UnityEngine.MonoBehaviour), null);
+		L.BeginClass(typeof(TouchAction), typeof(UnityEngine.MonoBehaviour));
 		// Lua's __eq routes through op_Equality so two userdata wrapping the same object compare
 		// equal.
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(TouchActionWrap.op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
-		L.RegVar("moveMode", new LuaInterface.LuaCSFunction(TouchActionWrap.get_moveMode), new LuaInterface.LuaCSFunction(TouchActionWrap.set_moveMode));
-		L.RegVar("touchCondition", new LuaInterface.LuaCSFunction(TouchActionWrap.get_touchCondition), new LuaInterface.LuaCSFunction(TouchActionWrap.set_touchCondition));
-		L.RegVar("tarVect", new LuaInterface.LuaCSFunction(TouchActionWrap.get_tarVect), new LuaInterface.LuaCSFunction(TouchActionWrap.set_tarVect));
-		L.RegVar("targetObj", new LuaInterface.LuaCSFunction(TouchActionWrap.get_targetObj), new LuaInterface.LuaCSFunction(TouchActionWrap.set_targetObj));
-		L.RegVar("rotateIndex", new LuaInterface.LuaCSFunction(TouchActionWrap.get_rotateIndex), new LuaInterface.LuaCSFunction(TouchActionWrap.set_rotateIndex));
-		L.RegVar("graphicRaycaster", new LuaInterface.LuaCSFunction(TouchActionWrap.get_graphicRaycaster), new LuaInterface.LuaCSFunction(TouchActionWrap.set_graphicRaycaster));
-		L.RegVar("eventSystem", new LuaInterface.LuaCSFunction(TouchActionWrap.get_eventSystem), new LuaInterface.LuaCSFunction(TouchActionWrap.set_eventSystem));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("moveMode", get_moveMode, set_moveMode);
+		L.RegVar("touchCondition", get_touchCondition, set_touchCondition);
+		L.RegVar("tarVect", get_tarVect, set_tarVect);
+		L.RegVar("targetObj", get_targetObj, set_targetObj);
+		L.RegVar("rotateIndex", get_rotateIndex, set_rotateIndex);
+		L.RegVar("graphicRaycaster", get_graphicRaycaster, set_graphicRaycaster);
+		L.RegVar("eventSystem", get_eventSystem, set_eventSystem);
 		L.EndClass();
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
 		try
@@ -45,7 +40,7 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 
@@ -55,7 +50,7 @@ public class TouchActionWrap
 	/// the TouchAction type, not an instance. Every TouchAction shares one value, and the self
 	/// argument is ignored.
 	/// </summary>
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_moveMode(IntPtr L)
 	{
 		try
@@ -65,12 +60,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_touchCondition(IntPtr L)
 	{
 		try
@@ -80,28 +75,28 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_tarVect(IntPtr L)
 	{
 		try
 		{
 			// The float is widened to double because Lua numbers are doubles.
-			LuaDLL.lua_pushnumber(L, (double)TouchAction.tarVect);
+			LuaDLL.lua_pushnumber(L, TouchAction.tarVect);
 			return 1;
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_targetObj(IntPtr L)
 	{
 		try
@@ -111,27 +106,27 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_rotateIndex(IntPtr L)
 	{
 		try
 		{
-			LuaDLL.lua_pushinteger(L, (int)TouchAction.rotateIndex);
+			LuaDLL.lua_pushinteger(L, TouchAction.rotateIndex);
 			return 1;
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_graphicRaycaster(IntPtr L)
 	{
 		// obj stays null until ToObject succeeds. The catch can then tell a nil receiver from any
@@ -155,7 +150,7 @@ public class TouchActionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_eventSystem(IntPtr L)
 	{
 		object obj = null;
@@ -179,7 +174,7 @@ public class TouchActionWrap
 	/// Setters take the new value at stack index 2 because index 1 holds the receiver. They return
 	/// 0 since nothing is pushed back.
 	/// </summary>
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_moveMode(IntPtr L)
 	{
 		try
@@ -190,12 +185,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_touchCondition(IntPtr L)
 	{
 		try
@@ -206,12 +201,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_tarVect(IntPtr L)
 	{
 		try
@@ -223,12 +218,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_targetObj(IntPtr L)
 	{
 		try
@@ -239,12 +234,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_rotateIndex(IntPtr L)
 	{
 		try
@@ -256,12 +251,12 @@ public class TouchActionWrap
 		}
 		catch (Exception e)
 		{
-			return LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e);
 		}
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_graphicRaycaster(IntPtr L)
 	{
 		object obj = null;
@@ -281,7 +276,7 @@ public class TouchActionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_eventSystem(IntPtr L)
 	{
 		object obj = null;

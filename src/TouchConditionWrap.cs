@@ -3,30 +3,25 @@ using LuaInterface;
 
 public class TouchConditionWrap
 {
-	public TouchConditionWrap()
-	{
-	}
-	
-	
 	/// <summary>
 	/// The members are registered with no setter, so scripts can read the enum values but cannot
 	/// reassign them.
 	/// </summary>
-	public static void Register(LuaInterface.LuaState L)
+	public static void Register(LuaState L)
 	{
 		L.BeginEnum(typeof(TouchCondition));
-		L.RegVar("CLICK", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_CLICK), null);
-		L.RegVar("MOVE", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_MOVE), null);
-		L.RegVar("ROTATE", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_ROTATE), null);
-		L.RegVar("SIZE", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_SIZE), null);
-		L.RegVar("DRAW", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_DRAW), null);
-		L.RegVar("DEFAULT", new LuaInterface.LuaCSFunction(TouchConditionWrap.get_DEFAULT), null);
-		L.RegFunction("IntToEnum", new LuaInterface.LuaCSFunction(TouchConditionWrap.IntToEnum));
+		L.RegVar("CLICK", get_CLICK, null);
+		L.RegVar("MOVE", get_MOVE, null);
+		L.RegVar("ROTATE", get_ROTATE, null);
+		L.RegVar("SIZE", get_SIZE, null);
+		L.RegVar("DRAW", get_DRAW, null);
+		L.RegVar("DEFAULT", get_DEFAULT, null);
+		L.RegFunction("IntToEnum", IntToEnum);
 		L.EndEnum();
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_CLICK(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.CLICK);
@@ -34,7 +29,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_MOVE(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.MOVE);
@@ -42,7 +37,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_ROTATE(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.ROTATE);
@@ -50,7 +45,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_SIZE(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.SIZE);
@@ -58,7 +53,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_DRAW(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.DRAW);
@@ -66,7 +61,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_DEFAULT(IntPtr L)
 	{
 		ToLua.Push(L, TouchCondition.DEFAULT);
@@ -74,7 +69,7 @@ public class TouchConditionWrap
 	}
 	
 	
-	[MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IntToEnum(IntPtr L)
 	{
 		// lua_tonumber yields 0 for a non-numeric argument, and fractions truncate toward zero.

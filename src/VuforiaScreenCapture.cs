@@ -22,8 +22,6 @@ public class VuforiaScreenCapture : MonoBehaviour
 	{
 		img = GetComponentInChildren<RawImage>();
 
-		Canvas can = GetComponentInParent<Canvas>();
-
 		// Half screen resolution with a 16-bit depth buffer, fixed at Awake: 1920x1080 gives
 		// 960x540.
 		rt = new RenderTexture(Screen.width / 2, Screen.height / 2, 16);
@@ -138,10 +136,9 @@ public class VuforiaScreenCapture : MonoBehaviour
 		byte[] data = texture.EncodeToJPG();
 		imgData = data;
 		ShareUtil.PushShareImg(data);
-		System.Action cb = saveEndCallBack == null ? null:saveEndCallBack;
 		// Camera captures save immediately, reusing the last save callback. Screen captures only
 		// keep the bytes.
-		SaveImg(cb);
+		SaveImg(saveEndCallBack);
 	}
 	/// <summary>
 	/// 截图 屏幕截图方式
