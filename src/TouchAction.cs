@@ -303,7 +303,7 @@ public class TouchAction : MonoBehaviour
 			if (clickEffect != null)
 			{
 				clickEffect.gameObject.SetActive(true);
-				clickEffect.transform.localScale = new Vector3(1, 1, 1);
+				clickEffect.transform.localScale = Vector3.one;
 				// Parented to the tapped panel so the marker stays at the hit point on it.
 				clickEffect.transform.SetParent(hitInfo.transform.parent);
 				clickEffect.transform.position = hitInfo.point;
